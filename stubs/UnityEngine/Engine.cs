@@ -251,9 +251,9 @@ namespace UnityEngine {
             var target = FindUI(name);
             if (target == null) return false;
             if (target == pointed) return true;
-            if (pointed) foreach (var h in pointed.GetComponents<IPointerExitHandler>()) h.OnPointerExit(new PointerEventData());
+            if (pointed) foreach (var h in pointed.GetComponents<IPointerExitHandler>()) if (((Behaviour)h).isActiveAndEnabled) h.OnPointerExit(new PointerEventData());
             pointed = target;
-            foreach (var h in target.GetComponents<IPointerEnterHandler>()) h.OnPointerEnter(new PointerEventData());
+            foreach (var h in target.GetComponents<IPointerEnterHandler>()) if (((Behaviour)h).isActiveAndEnabled) h.OnPointerEnter(new PointerEventData());
             return true;
         }
 
@@ -284,7 +284,7 @@ namespace UnityEngine {
                     if (c is Behaviour b && !b.enabled) continue;
                     switch (c) {
                         case Renderer r when r.sharedMaterial != null: shows.Add($"{r.sharedMaterial.name} {r.sharedMaterial.color}"); break;
-                        case TMP_Text t when alpha > 0: shows.Add($"\"{t.text}\""); break;
+                        case TMP_Text t when alpha > 0: shows.Add($"\"{t.text}\" {t.color}"); break;
                         case Image i when alpha > 0: shows.Add($"image {i.color}"); break;
                         case Button button when alpha > 0: shows.Add(button.interactable ? "button" : "button (off)"); break;
                         case CanvasGroup g: shows.Add($"alpha {g.alpha:0.##}"); break;

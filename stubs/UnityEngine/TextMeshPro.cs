@@ -39,6 +39,7 @@ namespace TMPro {
         public string text {
             get => text_;
             set {
+                if (value == text_) return;
                 text_ = value;
                 TMPro_EventManager.TEXT_CHANGED_EVENT.Call(this);
             }

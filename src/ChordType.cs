@@ -1,0 +1,19 @@
+public enum ChordType {
+    BubbzMajor,
+    Inclusive,
+    Seesaw,
+    Squash,
+    Dark,
+    Future,
+    Sunny,
+    Fancy,
+    Maj,
+    Klondike,
+    Slingshot,
+    Main,
+    Transition,
+    Secondary,
+    Trio,
+    Quiet,
+    Noir
+}

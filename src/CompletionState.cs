@@ -1,0 +1,7 @@
+public enum CompletionState
+{
+    locked,
+    unlocked,
+    complete,
+    par
+}

@@ -1,0 +1,5 @@
+public enum GUIState
+{
+    playing,
+    solved
+}

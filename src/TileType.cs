@@ -1,0 +1,7 @@
+public enum TileType {
+    Regular,
+    Pivot,
+    HoldsTwo,
+    GetsDestroyed,
+    Switch
+}
