@@ -30,8 +30,8 @@ static class Assets {
 
         poolClicks = Set<AudioSet>("pool click", 2);
         undos = Set<AudioSet>("undo", 2);
-        stageSounds = Set<AudioSet>("stage", 2);
-        levelSounds = Set<AudioSet>("level", 2);
+        stageSounds = Set<AudioSet>("stage select", 2);
+        levelSounds = Set<AudioSet>("level select", 2);
         clickNotes = Notes("click note");
         jiggleNotes = Notes("jiggle note");
         successNotes = Notes("success note");
