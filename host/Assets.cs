@@ -163,7 +163,7 @@ static class Assets {
     static void MakeStages() {
         var p11 = NewPuzzle("1-1", 1);
         Tile<Tile>(p11.transform, -0.5f, 0, red, red);
-        Tile<Tile>(p11.transform, 0.5f, 0, blue, red);
+        Tile<Tile>(p11.transform, 0.5f, 0, empty, red);
 
         var p12 = NewPuzzle("1-2", 2);
         Tile<Tile>(p12.transform, -1, 0, red, red);
@@ -175,10 +175,10 @@ static class Assets {
         Tile<HoldsTwo>(p13.transform, 0, 0, red, red).poolPrefab = poolPrefab;
         Tile<Tile>(p13.transform, 1, 0, red, blue);
 
-        var p21 = NewPuzzle("2-1", 1);
+        var p21 = NewPuzzle("2-1", 2);
         Tile<GetsDestroyed>(p21.transform, 0, 0, blue, empty);
         Tile<Tile>(p21.transform, 1, 0, yellow, blue);
-        Tile<Tile>(p21.transform, 1, 1, red, red);
+        Tile<Tile>(p21.transform, 1, 1, red, blue);
 
         var p22 = NewPuzzle("2-2", 2);
         Tile<Tile>(p22.transform, 0, 0, red, red);
