@@ -194,19 +194,21 @@ static class Assets {
         Stage(2, p31);
     }
 
-    // Music: three layers of one 8 s loop, a chord timeline over it, no overrides.
+    // Music: a layer of one 8 s loop for each level (up to three), a chord timeline over it, no
+    // overrides. A stage has no more layers than levels, as the progress reaches past 1 once solved.
     static void Stage(int index, params Puzzle[] puzzles) {
         var music = ScriptableObject.CreateInstance<MusicSet>();
-        music.layers = new Sound[3];
-        for (int i = 0; i < 3; i++) music.layers[i] = Sound($"stage {index + 1} music layer {i + 1}", 8);
-        music.halfLength = new bool[3];
+        int layers = Math.Min(3, puzzles.Length);
+        music.layers = new Sound[layers];
+        for (int i = 0; i < layers; i++) music.layers[i] = Sound($"stage {index + 1} music layer {i + 1}", 8);
+        music.halfLength = new bool[layers];
         music.timeline = ScriptableObject.CreateInstance<MusicTimeline>();
         music.timeline.timelineNodes = new[] {
             new MusicTimepoint { endTime = 4, chord = MusicalNote.C, chordType = ChordType.Maj },
             new MusicTimepoint { endTime = 9, chord = MusicalNote.F, chordType = ChordType.Sunny }
         };
-        music.timeline.overrideChordTypes = new bool[3];
-        music.timeline.chordOverrides = new ChordType[3];
+        music.timeline.overrideChordTypes = new bool[layers];
+        music.timeline.chordOverrides = new ChordType[layers];
         var stage = ScriptableObject.CreateInstance<StageObject>();
         stage.name = "Stage " + (index + 1);
         stage.index = index;

@@ -80,8 +80,8 @@ public class LevelButton : MyMonoBehaviour, IPointerEnterHandler
     }
 
 	/// <summary>
-	/// States other than locked, complete and par leave the text colour as it was, so a reused
-	/// button keeps its previous colour.
+	/// States other than locked, complete and par leave the text colour as it was: the prefab's,
+	/// which the pool gives a reused button back.
 	/// </summary>
 	void SetColor(CompletionState state)
     {

@@ -14,6 +14,8 @@ public class LevelButtonPool : ObjectPool<LevelButton>
 
 		obj.image.color = this.objectPrefab.image.color;
 
+		obj.levelName.color = this.objectPrefab.levelName.color;
+
 		obj.Unlock();
 	}
 }

@@ -65,7 +65,7 @@ static class Game {
         foreach (string argument in arguments) start.ArgumentList.Add(argument);
         start.Environment["GAME_DATA_PATH"] = dataFolder ?? NewDataFolder();
         using var process = Process.Start(start);
-        process.StandardInput.Write(commands.Replace("; ", "\n") + "\n");
+        process.StandardInput.Write(commands.TrimEnd(';', ' ').Replace("; ", "\n") + "\n");
         process.StandardInput.Close();
         string output = process.StandardOutput.ReadToEnd();
         process.WaitForExit();
