@@ -5,11 +5,11 @@ using System.Globalization;
 
 namespace UnityEngine {
     public class AudioClip : Object {
-        public int samples, frequency, channels;
+        public int samples, frequency;
         public float length => samples / (float)frequency;
 
         public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream) =>
-            new AudioClip { name = name, samples = lengthSamples, channels = channels, frequency = frequency };
+            new AudioClip { name = name, samples = lengthSamples, frequency = frequency };
     }
 
     public static class AudioListener {

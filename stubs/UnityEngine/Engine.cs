@@ -300,16 +300,5 @@ namespace UnityEngine {
         }
 
         static string Path(GameObject go) => go.transform.parent == null ? go.name : Path(go.transform.parent.gameObject) + "/" + go.name;
-
-        // For tests: every object goes, with its messages, and the next scene starts from nothing.
-        public static void Reset() {
-            foreach (var root in roots.ToList()) DestroyNow(root);
-            coroutines.Clear();
-            toDestroy.Clear();
-            sceneToLoad = -1;
-            hovered = pointed = null;
-            Errors.Clear();
-            QuitRequested = false;
-        }
     }
 }

@@ -7,7 +7,7 @@ using System.Collections.Generic;
 using System.Linq;
 
 namespace UnityEngine {
-    public enum HideFlags { None = 0, DontSave = 52, HideAndDontSave = 61 }
+    public enum HideFlags { None = 0, DontSave = 52 }
 
     public class Object {
         string objectName;
@@ -105,8 +105,6 @@ namespace UnityEngine {
         public Vector3 localScale { get => scale_; set => scale_ = value; }
         public Vector3 lossyScale => parent_ == null ? scale_ : Vector3.Scale(parent_.lossyScale, scale_);
         public Transform root => parent_ == null ? this : parent_.root;
-        public int childCount => children.Count;
-        public Transform GetChild(int i) => children[i];
 
         public Vector3 position {
             get => parent_ == null ? position_ : parent_.TransformPoint(position_);
@@ -256,6 +254,5 @@ namespace UnityEngine {
 
     public class AsyncOperation : YieldInstruction {
         public bool isDone { get; internal set; }
-        public float progress => isDone ? 1 : 0;
     }
 }

@@ -54,7 +54,6 @@ namespace UnityEngine {
 
     public class MeshFilter : Component {
         public Mesh mesh;
-        public Mesh sharedMesh { get => mesh; set => mesh = value; }
     }
 
     public class SpriteRenderer : Renderer {
@@ -66,7 +65,6 @@ namespace UnityEngine {
     public class LineRenderer : Renderer {
         Vector3[] positions = new Vector3[0];
         public float widthMultiplier = 1;
-        public bool useWorldSpace = true;
         public int positionCount {
             get => positions.Length;
             set => System.Array.Resize(ref positions, value);
