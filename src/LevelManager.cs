@@ -186,7 +186,10 @@ public class LevelManager : MonoBehaviour {
 	/// Goes to the previous level.
 	/// </summary>
 	public void GoToPreviousLevel () {
-		// Unlike the other navigation methods this one does not wait for running transitions.
+		if (!(enterTransitionComplete && exitTransitionComplete)) {
+			return;
+		}
+
 		if (currentLevelIndex == 0) {
 			return;
 		}

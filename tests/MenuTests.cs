@@ -78,6 +78,14 @@ public class MenuTests {
     }
 
     [Fact]
+    public void PreviousPressedTwiceDuringTheTransitionGoesBackOneLevel() {
+        string look = Looks(Run(ToLevelMenu + "press Stage 1; wait 2; press 1-3; wait 4; press Previous; press Previous; wait 4; look", Progress(1, 1, 1, 0, 0, 0)))[0];
+        Assert.Contains("\"1-2\"", Line(look, "Canvas/Screen/level name"));
+        Assert.NotNull(Line(look, "Puzzle 1-2(Clone)/tile 0,0/tileMesh"));
+        Assert.DoesNotContain("Puzzle 1-1", look);
+    }
+
+    [Fact]
     public void ProgressLastsAcrossRestartsAndTheMenuTrackFollowsUnlockedStages() {
         string folder = NewDataFolder();
         string first = Run(ToLevelMenu + "press Stage 1; wait 2; press 1-1; wait 3; click -0.5 0; wait 1", folder);
