@@ -106,7 +106,7 @@ static class Scenes {
         ((RectTransform)list.transform).sizeDelta = new Vector2(300, 600);
         var levelList = list.AddComponent<LevelList>();
         levelList.rect = (RectTransform)list.transform;
-        levelList.buttonPool = list.AddComponent<LevelButtonPool>();
+        levelList.buttonPool = UI("Level Button Pool", canvas).AddComponent<LevelButtonPool>();
         levelList.buttonPool.objectPrefab = Assets.levelButtonPrefab.GetComponent<LevelButton>();
         levelList.transitionColor = new Color(0.8f, 0.8f, 0.8f);
 

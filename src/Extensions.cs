@@ -117,14 +117,14 @@ public static class Extensions {
 
     // Image
 
-    public static IEnumerator LerpColor(this Image image, Color target, Color start, float duration) {
+    public static IEnumerator LerpColor(this Image image, Color start, Color end, float duration) {
         float currentTime = 0f;
         while (currentTime < duration) {
-            image.color = Color.Lerp(start, target, currentTime / duration);
+            image.color = Color.Lerp(start, end, currentTime / duration);
             currentTime += Time.deltaTime;
             yield return null;
         }
-        image.color = target;
+        image.color = end;
     }
 
     // RectTransform

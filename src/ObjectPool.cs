@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Keeps deactivated objects for reuse, making new ones from the prefab only when none is left.
+/// Keeps deactivated objects under its own object for reuse, making new ones from the prefab only when none is left.
 /// </summary>
 public class ObjectPool<T> : MonoBehaviour where T : MonoBehaviour {
 
@@ -30,6 +30,7 @@ public class ObjectPool<T> : MonoBehaviour where T : MonoBehaviour {
     public void PoolObject(T obj) {
         ResetObject(obj);
         obj.gameObject.SetActive(false);
+        obj.transform.SetParent(transform, false);
         pooledObjects.Push(obj);
     }
 
