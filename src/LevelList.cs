@@ -141,8 +141,7 @@ public class LevelList : MyMonoBehaviour
 
     public void ClearList()
 	{
-		// With active false the buttons stay in the list, so they are not pooled here.
-		if (!active || this.levelButtons.Count == 0)
+		if (this.levelButtons.Count == 0)
 			return;
 		
         RecycleList();

@@ -81,6 +81,7 @@ public class LevelManager : MonoBehaviour {
 		if (puzzles == null || puzzles.Length == 0) {
 			Initialize ();
 		}
+		numLevels = puzzles.Length;
 
 		// Unsubscribed in OnDestroy so a destroyed manager is not left on the static event.
 		Puzzle.PuzzleSolvedEvent += HandlePuzzleSolved;
@@ -116,7 +117,6 @@ public class LevelManager : MonoBehaviour {
 		}
 
 		puzzles = stage.puzzles;
-		numLevels = puzzles.Length;
 		currentLevelIndex = GameManager.GetLevelIndex ();
 	}
 

@@ -105,6 +105,7 @@ public class Line : MonoBehaviour {
 		// spriteHeight is set in Draw, so Draw must have run before the thickness changes.
 		float startHeight = lineThickness/spriteHeight;
 		float endHeight = newThickness/spriteHeight;
+		lineThickness = newThickness;
 
 		StartCoroutine (LerpThickness( startHeight, endHeight, duration));
 	}
@@ -122,7 +123,6 @@ public class Line : MonoBehaviour {
 			yield return null;
 		}
 
-		// lineThickness is not updated, so a later Draw goes back to the old thickness.
 		transform.localScale = new Vector3(transform.localScale.x, end, 1);
 
 	}

@@ -44,7 +44,7 @@ public class MoveTiles : MyMonoBehaviour {
 			yield return null;
 		}
 
-		yield return StartCoroutine (_SmoothStepToTarget (InitialPosition, moveTowardDuration));
+		yield return moveRoutine = StartCoroutine (_SmoothStepToTarget (InitialPosition, moveTowardDuration));
 	}
 
 	public void MoveAdjacentTiles () {

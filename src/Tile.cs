@@ -395,8 +395,8 @@ public class Tile : MyMonoBehaviour {
     protected virtual void TileTypeInitialization() {}
 
     void MakeVertices() {
-        SideLength = 1;
         numSides = GetComponent<PolygonCollider2D>().points.Length;
+        SideLength = 1;
         vertices = new Vector2[numSides];
 
         float increment = 360 / numSides;

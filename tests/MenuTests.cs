@@ -32,7 +32,8 @@ public class MenuTests {
 
     [Fact]
     public void StageListShowsEachLevelsStateAndALockedStageCannotBeChosen() {
-        string output = Run(ToLevelMenu + "press Stage 1; wait 2; look; press Stage 2; wait 2; look; press Stage 3; press Stage 1; wait 2; look", Progress(3, 2, 2, 1, 0, 0));
+        string output = Run(ToLevelMenu + "press Stage 1; wait 2; look; press Stage 2; wait 2; look; press Stage 3; press Stage 1; wait 2; look; " +
+                            "press Return; press Stage 2; wait 3; press Play; wait 2; look", Progress(3, 2, 2, 1, 0, 0));
         var looks = Looks(output);
         Assert.Matches("\"1-1\" " + Par + "\n[^\n]*/par icon at", looks[0]);
         Assert.Matches("\"1-2\" " + Complete + "\n[^\n]*/complete icon at", looks[0]);
@@ -42,6 +43,10 @@ public class MenuTests {
         // A list rebuilt from pooled buttons keeps level order and comes back to the buttons' own colour.
         Assert.Matches("(?s)\"2-1\".*\"\\.\\.\\.\"", looks[1]);
         Assert.Matches("(?s)\"1-1\".*\"1-2\".*\"1-3\"", looks[2]);
+        // A stage picked while the level menu leaves still gets a list of its own levels only.
+        Assert.Matches("(?s)\"2-1\".*\"\\.\\.\\.\"", looks[3]);
+        Assert.DoesNotContain("1-3", looks[3]);
+        Assert.DoesNotMatch("(?m)^LevelButton", looks[3]);
         foreach (string look in looks.Skip(1))
             Assert.All(look.Split('\n').Where(l => l.Contains("LevelButton(Clone) at")), l => Assert.Matches("image " + Open, l));
     }

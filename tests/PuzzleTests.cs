@@ -24,6 +24,17 @@ public class PuzzleTests : IDisposable {
         Assert.Matches("sound: click note [CEG] ", log);
         Assert.Equal("red glow", Outline(empty));
         Assert.Equal(1, puzzle.Moves);
+
+        // A tile takes its side count from its collider, also where the prefab leaves it unset.
+        Tile[] prefabTiles = LevelDatabase.GetStage(0).puzzles[0].GetComponentsInChildren<Tile>();
+        try {
+            foreach (Tile tile in prefabTiles) tile.numSides = 0;
+            Enter(0, 0);
+            Click(-0.5f, 0);
+            Assert.Equal(ColorState.red, TileAt(0.5f, 0).tileColor);
+        } finally {
+            foreach (Tile tile in prefabTiles) tile.numSides = 4;
+        }
     }
 
     [Fact]
