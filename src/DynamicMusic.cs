@@ -90,7 +90,7 @@ public class DynamicMusic : MyMonoBehaviour {
     /// at 0.7 gives 3 * 0.7 = 2.1, layer 2.
     /// </summary>
     int PuzzleProgressToMusicLevel(float fraction) {
-        float notesUnlocked = ((float)music.layers.Length - 1) * fraction;
+        float notesUnlocked = (music.layers.Length - 1) * fraction;
         return (int)notesUnlocked;
     }
 

@@ -43,7 +43,7 @@ public class FontCacher : MyMonoBehaviour
             theFont.RequestCharactersInTexture(glyphs[i].ToString(), fontSize, style);
             // Unity pauses a coroutine for one frame when it yields an int, so one glyph is
             // requested per frame.
-            yield return (object) framesPerIteration;
+            yield return framesPerIteration;
         }
     }
 }

@@ -78,7 +78,7 @@ public class InnerPool : MonoBehaviour {
 	/// </summary>
 	void MakeCircle (float r, float d, Color c, int sortingOrder) {
 		// instantiate circle
-		var circle = (GameObject)Instantiate (circlePrefab, transform.position, transform.rotation);
+		var circle = Instantiate (circlePrefab, transform.position, transform.rotation);
 
 		// configure circle
 		var rend = circle.GetComponent<SpriteRenderer> ();

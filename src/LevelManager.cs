@@ -234,7 +234,7 @@ public class LevelManager : MonoBehaviour {
 		// old one is destroyed.
 		yield return new WaitUntil (() => exitTransitionComplete);
 
-		currentPuzzle = (Puzzle)Instantiate (puzzles[i]);
+		currentPuzzle = Instantiate (puzzles[i]);
 		currentPuzzle.HelloPuzzle ();
 		ResetGUI ();
 
@@ -341,7 +341,7 @@ public class LevelManager : MonoBehaviour {
 		float solved = LevelDatabase.NumCompletedAndParInStage (stage.index).x;
 		// Counts the current level as one ahead: with 2 of 10 solved, progress is 0.3, so the last
 		// level reaches 1.0 before being solved.
-		return (solved + 1f) / (float) numLevels;
+		return (solved + 1f) / numLevels;
 	}
 
 

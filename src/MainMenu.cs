@@ -127,7 +127,7 @@ using UnityEngine.SceneManagement;
             yield return FadeOutAudio(this.fadeOutDuration);
             
             // Wait till exit animation complete
-            yield return new WaitUntil(() => StageButtonMaster.exitTransitionComplete == true);
+            yield return new WaitUntil(() => StageButtonMaster.exitTransitionComplete);
 
             GameManager.LoadStage(stageIndex, levelIndex);
         }
