@@ -74,8 +74,7 @@ public class GetsDestroyed : Tile
 
     private void MakeDestroySign()
     {
-        GameObject linePrefab = LinePrefab;
-        GameObject newLine = Instantiate(linePrefab, transform.position, transform.rotation);
+        GameObject newLine = Instantiate(LinePrefab, transform.position, transform.rotation);
         newLine.transform.parent = tileMesh.transform;
         Line lineScript = newLine.GetComponent<Line>();
 

@@ -30,11 +30,10 @@ public class HoldsTwo : Tile
 
         // Apothem taken as the distance to the midpoint of the first edge.
         float apothemLength = ((offsetVerts[0] + offsetVerts[1])/2f).magnitude;
-        float poolAdjustedSize = apothemLength;
         // 1 for even numSides, 0 for odd. Example: a square with apothem a gets a pool of 0.7a; a
         // triangle gets a.
         int evenOffset = (numSides+1) % 2;
-        innerPool.MakePool(poolAdjustedSize * (1 - evenShapeSizeFactor * evenOffset), poolColor);
+        innerPool.MakePool(apothemLength * (1 - evenShapeSizeFactor * evenOffset), poolColor);
     }
 
 

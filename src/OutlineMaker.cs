@@ -59,9 +59,7 @@ public class OutlineMaker : MonoBehaviour
             Vector2[] uvs = {verts3[0], verts3[1], verts3[2]};
             m.AddTriangleToMesh(verts3, normals, uvs);
         }
-        Mesh mesh = m.Build();
-
-        return mesh;
+        return m.Build();
     }
 
     void MakeVertices() {
