@@ -132,7 +132,6 @@ public class Tile : MyMonoBehaviour {
 
     public bool interactable = true;
     protected bool tileIsActive = true;
-    static TileEvent em;
 
     private static void UserMoveHandler() {
     }
@@ -446,12 +445,12 @@ public class Tile : MyMonoBehaviour {
             // to world space. There is at most one neighbour per side. Non-tile hits are ignored,
             // and two pivots never become neighbours.
             Vector2 offsetSide = (outlineVerts[i] + outlineVerts[j]) / 2.0f;
-            Vector2 pooint =
+            Vector2 point =
                 transform.TransformPoint(offsetSide * (1 + offset));
             Vector2 dirVector = transform.TransformVector(
                 offsetSide.normalized * (offset + outlineThickness));
             RaycastHit2D hit =
-                Physics2D.Raycast(pooint, dirVector, dirVector.magnitude);
+                Physics2D.Raycast(point, dirVector, dirVector.magnitude);
             if (hit.collider != null) {
                 Tile otherTile = hit.collider.GetComponent<Tile>();
                 if (otherTile != null) {
